@@ -1,0 +1,8 @@
+using System;
+
+namespace ZenmeNex.Common.Services.Inf
+{
+    public interface IServiceProviderBase : IDisposable
+    {
+    }
+}
