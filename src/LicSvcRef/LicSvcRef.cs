@@ -80,7 +80,6 @@ namespace ZenmeNex.Common.LicSvcRef {
         }
     }
     
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.ServiceModel.ServiceContractAttribute(ConfigurationName="LicenseWebService.ILicWs")]
     public interface ILicWs
