@@ -1,5 +1,6 @@
 using System;
 using System.Data.Entity.Validation;
+using log4net;
 using ZenmeNex.Common.DB;
 using ZenmeNex.Common.Logging.Inf;
 
@@ -7,13 +8,16 @@ namespace ZenmeNex.Common.Logging.Impl
 {
     public class RbLogger : IRbLogger
     {
+        private static readonly ILog Log = LogManager.GetLogger(typeof(RbLogger));
+
         public void WriteError(string message)
         {
-           
+            Log.Error(message);
         }
 
         public void WriteError(string message, Exception exception)
         {
-         }
+            Log.Error(message, exception);
+        }
     }
 }
