@@ -110,6 +110,12 @@ namespace ZenmeNex.Common.Services.Impl
             {
                 var serviceFactory = _serviceFactory;
 
+                foreach (var behavior in _behaviors)
+                {
+                    serviceFactory.Endpoint.EndpointBehaviors.Remove(behavior.GetType());
+                    serviceFactory.Endpoint.EndpointBehaviors.Add(behavior);
+                }
+
                 if (_oboToken != null)
                 {
                     _channel = serviceFactory.CreateChannelWithOnBehalfOfToken(_oboToken);
