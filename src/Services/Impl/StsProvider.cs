@@ -61,13 +61,22 @@ namespace ZenmeNex.Common.Services.Impl
             {
                 token.OnBehalfOf = new SecurityTokenElement(upvsSamlToken);
             }
-            var channel = upvsSamlToken == null ?
-                factory.CreateChannel() :
-                factory.CreateChannelWithOnBehalfOfToken(upvsSamlToken);
-            var issuerTokenResponse = new RequestSecurityTokenResponse();
-            var issuedToken = 
-                channel.Issue(token, out issuerTokenResponse) as GenericXmlSecurityToken;
-            return issuedToken;
+            try
+            {
+                var channel = upvsSamlToken == null ?
+                    factory.CreateChannel() :
+                    factory.CreateChannelWithOnBehalfOfToken(upvsSamlToken);
+                var issuerTokenResponse = new RequestSecurityTokenResponse();
+                var issuedToken = 
+                    channel.Issue(token, out issuerTokenResponse) as GenericXmlSecurityToken;
+                factory.Close();
+                return issuedToken;
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
 
 
@@ -112,13 +121,22 @@ namespace ZenmeNex.Common.Services.Impl
             {
                 token.OnBehalfOf = new SecurityTokenElement(upvsSamlToken);
             }
-            var channel = upvsSamlToken == null ?
-                factory.CreateChannel() :
-                factory.CreateChannelWithOnBehalfOfToken(upvsSamlToken);
-            var issuerTokenResponse = new RequestSecurityTokenResponse();
-            var issuedToken =
-                channel.Issue(token, out issuerTokenResponse) as GenericXmlSecurityToken;
-            return issuedToken.Serialize(issuerTokenResponse);
+            try
+            {
+                var channel = upvsSamlToken == null ?
+                    factory.CreateChannel() :
+                    factory.CreateChannelWithOnBehalfOfToken(upvsSamlToken);
+                var issuerTokenResponse = new RequestSecurityTokenResponse();
+                var issuedToken =
+                    channel.Issue(token, out issuerTokenResponse) as GenericXmlSecurityToken;
+                factory.Close();
+                return issuedToken.Serialize(issuerTokenResponse);
+            }
+            catch
+            {
+                factory.Abort();
+                throw;
+            }
         }
     }
 }
