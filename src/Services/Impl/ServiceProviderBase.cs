@@ -116,6 +116,8 @@ namespace ZenmeNex.Common.Services.Impl
                     serviceFactory.Endpoint.EndpointBehaviors.Add(behavior);
                 }
 
+                (_channel as ICommunicationObject)?.Abort();
+
                 if (_oboToken != null)
                 {
                     _channel = serviceFactory.CreateChannelWithOnBehalfOfToken(_oboToken);
