@@ -47,14 +47,11 @@ namespace ZenmeNex.Common.Services.Impl
                     X509FindType.FindByThumbprint,
                     x509Thumbprint);
 
-            const string issue = "http://schemas.microsoft.com/idfx/requesttype/issue";
-            var keyType = "http://schemas.microsoft.com/idfx/keytype/bearer";
-
             var token = new RequestSecurityToken
             {
-                RequestType = issue,
+                RequestType = RequestTypes.Issue,
                 AppliesTo = new EndpointReference(appliesTo),
-                SecondaryParameters = new RequestSecurityToken { KeyType = keyType }
+                SecondaryParameters = new RequestSecurityToken { KeyType = KeyTypes.Bearer }
             };
 
             if (upvsSamlToken != null)
@@ -66,9 +63,8 @@ namespace ZenmeNex.Common.Services.Impl
                 var channel = upvsSamlToken == null ?
                     factory.CreateChannel() :
                     factory.CreateChannelWithOnBehalfOfToken(upvsSamlToken);
-                var issuerTokenResponse = new RequestSecurityTokenResponse();
                 var issuedToken = 
-                    channel.Issue(token, out issuerTokenResponse) as GenericXmlSecurityToken;
+                    channel.Issue(token, out var issuerTokenResponse) as GenericXmlSecurityToken;
                 factory.Close();
                 return issuedToken;
             }
@@ -107,14 +103,11 @@ namespace ZenmeNex.Common.Services.Impl
                     X509FindType.FindByThumbprint,
                     x509Thumbprint);
 
-            const string issue = "http://schemas.microsoft.com/idfx/requesttype/issue";
-            var keyType = "http://schemas.microsoft.com/idfx/keytype/bearer";
-
             var token = new RequestSecurityToken
             {
-                RequestType = issue,
+                RequestType = RequestTypes.Issue,
                 AppliesTo = new EndpointReference(appliesTo),
-                SecondaryParameters = new RequestSecurityToken { KeyType = keyType }
+                SecondaryParameters = new RequestSecurityToken { KeyType = KeyTypes.Bearer }
             };
 
             if (upvsSamlToken != null)
@@ -126,9 +119,8 @@ namespace ZenmeNex.Common.Services.Impl
                 var channel = upvsSamlToken == null ?
                     factory.CreateChannel() :
                     factory.CreateChannelWithOnBehalfOfToken(upvsSamlToken);
-                var issuerTokenResponse = new RequestSecurityTokenResponse();
                 var issuedToken =
-                    channel.Issue(token, out issuerTokenResponse) as GenericXmlSecurityToken;
+                    channel.Issue(token, out var issuerTokenResponse) as GenericXmlSecurityToken;
                 factory.Close();
                 return issuedToken.Serialize(issuerTokenResponse);
             }
