@@ -30,7 +30,7 @@ namespace ZenmeNex.Common.Tools
             {
                 writer.WriteStartElement(Prefix, "proofKey", Commonnamespace);
                 var keyBytes = rstr.RequestedProofToken.ProtectedKey.GetKeyBytes();
-                writer.WriteBase64(rstr.RequestedProofToken.ProtectedKey.GetKeyBytes(), 0, keyBytes.Length);
+                writer.WriteBase64(keyBytes, 0, keyBytes.Length);
                 writer.WriteEndElement();
             }
 
