@@ -16,7 +16,7 @@ namespace ZenmeNex.Common.Tools
     public static class SecurityTokenHelper
     {
         private static readonly XNamespace Nmx = "http://www.zenmenex.example/Common/v_1";
-        private const string WebSsoTokenNamespace = "http://www.w3.org/2000/09/xmldsig#";
+        private const string XmlDsigNamespace = "http://www.w3.org/2000/09/xmldsig#";
 
         public static GenericXmlSecurityToken GetGenericXmlSecurityToken(string buffer)
         {
@@ -28,11 +28,11 @@ namespace ZenmeNex.Common.Tools
                 return null;
             }
 
-            var serializedCert = root
+            var tokenNode = root
                 .Element(Nmx + "token").FirstNode;
             var tokenDocument = new XmlDocument();
             var tokenXml =
-                (XmlElement)tokenDocument.ReadNode(serializedCert.CreateReader());
+                (XmlElement)tokenDocument.ReadNode(tokenNode.CreateReader());
 
             var lifetime = root.Element(Nmx + "lifeTime");
 
@@ -100,7 +100,7 @@ namespace ZenmeNex.Common.Tools
             var webSsoToken = Convert.FromBase64String(upvsSamlToken);
             var tokenString = Encoding.UTF8.GetString(webSsoToken);
             var doc = XDocument.Parse(tokenString);
-            XNamespace ns = WebSsoTokenNamespace;
+            XNamespace ns = XmlDsigNamespace;
 
             if (doc.Root == null)
             {
