@@ -108,27 +108,25 @@ namespace ZenmeNex.Common.Services.Impl
         {
             try
             {
-                var serviceFactory = _serviceFactory;
-
                 foreach (var behavior in _behaviors)
                 {
-                    serviceFactory.Endpoint.EndpointBehaviors.Remove(behavior.GetType());
-                    serviceFactory.Endpoint.EndpointBehaviors.Add(behavior);
+                    _serviceFactory.Endpoint.EndpointBehaviors.Remove(behavior.GetType());
+                    _serviceFactory.Endpoint.EndpointBehaviors.Add(behavior);
                 }
 
                 (_channel as ICommunicationObject)?.Abort();
 
                 if (_oboToken != null)
                 {
-                    _channel = serviceFactory.CreateChannelWithOnBehalfOfToken(_oboToken);
+                    _channel = _serviceFactory.CreateChannelWithOnBehalfOfToken(_oboToken);
                 }
                 else if (_techToken != null)
                 {
-                    _channel = serviceFactory.CreateChannelWithIssuedToken(_techToken);
+                    _channel = _serviceFactory.CreateChannelWithIssuedToken(_techToken);
                 }
                 else
                 {
-                    _channel = serviceFactory.CreateChannel();
+                    _channel = _serviceFactory.CreateChannel();
                 }
             }
             catch (FaultException ex)
@@ -152,9 +150,8 @@ namespace ZenmeNex.Common.Services.Impl
 
         protected virtual void Dispose(bool disposing)
         {
-            if (disposing && _channel is ICommunicationObject)
+            if (disposing && _channel is ICommunicationObject communicationObject)
             {
-                var communicationObject = (ICommunicationObject)_channel;
                 try
                 {
                     communicationObject.Close();
