@@ -94,8 +94,7 @@ namespace ZenmeNex.Common.Tools
 
             using (var xmlReader = XmlReader.Create(new StringReader(xml), settings))
             {
-                var obj = (T)serializer.Deserialize(xmlReader);
-                return obj;
+                return (T)serializer.Deserialize(xmlReader);
             }
         }
 
