@@ -1,7 +1,5 @@
 using System;
-using System.Data.Entity.Validation;
 using log4net;
-using ZenmeNex.Common.DB;
 using ZenmeNex.Common.Logging.Inf;
 
 namespace ZenmeNex.Common.Logging.Impl
